@@ -119,7 +119,7 @@ public sealed class LicenseClient
 		}
 		DateTime today = DateTime.Today;
 		RequestBuffer request = new RequestBuffer(RequestKind.Activate, 0);
-		request.WriteString(holder.GetLicenseFile().Key);
+		request.WriteString(holder.GetLicenseFile().Key());
 		request.WriteString(holder.GetLicenseRecord().GetLicenseKey());
 		if (machineId == string.Empty)
 		{
@@ -225,13 +225,13 @@ public sealed class LicenseClient
 			machineId = HardwareId.GetMachineId();
 		}
 		RegistrationData registration = new RegistrationData();
-		registration.ProductName = machineId;
-		registration.CustomerName = machineName;
-		registration.CustomerEmail = Environment.UserName.ToUpper();
-		registration.StartDate = DateTime.Now;
-		registration.LicenseCode = licenseCode;
+		registration.ProductName(machineId);
+		registration.CustomerName(machineName);
+		registration.CustomerEmail(Environment.UserName.ToUpper());
+		registration.StartDate(DateTime.Now);
+		registration.LicenseCode(licenseCode);
 		RequestBuffer request = new RequestBuffer(RequestKind.Register, 0);
-		request.WriteString(licenseKey.Key);
+		request.WriteString(licenseKey.Key());
 		registration.WriteTo(request);
 		HttpStatusCode statusCode;
 		string text = SendRequest(request, out statusCode);
@@ -278,7 +278,7 @@ public sealed class LicenseClient
 			return 7;
 		}
 		RequestBuffer request = new RequestBuffer(RequestKind.Renew, 0);
-		request.WriteString(holder.GetLicenseFile().Key);
+		request.WriteString(holder.GetLicenseFile().Key());
 		if (machineId == string.Empty)
 		{
 			machineId = HardwareId.GetMachineId();

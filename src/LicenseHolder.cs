@@ -114,7 +114,7 @@ public sealed class LicenseHolder
 	private byte[] SerializeToken()
 	{
 		BinaryBuffer buffer = new BinaryBuffer();
-		buffer.WriteString(GetLicenseFile().Key);
+		buffer.WriteString(GetLicenseFile().Key());
 		buffer.WriteString(GetLicenseRecord().GetLicenseKey());
 		return buffer.ToBytes();
 	}

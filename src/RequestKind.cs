@@ -1,0 +1,7 @@
+public enum RequestKind : byte
+{
+	Activate,
+	Register,
+	Renew,
+	UpdateOwner
+}

@@ -1,0 +1,4 @@
+public enum ResponseCode : byte
+{
+	Ok = 0
+}
