@@ -1,3 +1,4 @@
+using PluSaasClient.Properties;
 using System;
 using System.Management;
 using System.Net;
@@ -369,7 +370,7 @@ public sealed class LicenseClient
 					Logger.cr(LogLevel.Debug, string.Format(StringTable.dd(510253592), GetTimeout()), StringTable.dd(510253609), StringTable.dd(510253877), 537);
 					httpClient.Timeout = TimeSpan.FromSeconds(GetTimeout());
 				}
-				HttpResponseMessage result = httpClient.PostAsync(StringTable.dd(510253429), stringContent).Result;
+				HttpResponseMessage result = httpClient.PostAsync(Settings.Default.ServerUrl, stringContent).Result;
 				if (result.StatusCode != HttpStatusCode.OK)
 				{
 					Logger.cr(LogLevel.Error, string.Format(StringTable.dd(510253678), result.StatusCode), StringTable.dd(510253609), StringTable.dd(510253877), 544);

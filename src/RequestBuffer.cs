@@ -1,3 +1,4 @@
+using PluSaasClient.Properties;
 using System;
 using System.Net;
 using System.Net.Http;
@@ -43,7 +44,7 @@ public sealed class RequestBuffer : BinaryBuffer
 			string payload = Convert.ToBase64String(request.ToBytes());
 			StringContent content = new StringContent(StringTable.dd(510253315) + payload + StringTable.dd(510253333), Encoding.UTF8, StringTable.dd(510253420));
 			HttpClient httpClient = new HttpClient();
-			HttpResponseMessage response = await httpClient.PostAsync(StringTable.dd(510253429), content);
+			HttpResponseMessage response = await httpClient.PostAsync(Settings.Default.ServerUrl, content);
 			return await response.Content.ReadAsStringAsync();
 		}
 		catch (Exception)

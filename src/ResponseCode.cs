@@ -1,4 +1,5 @@
 public enum ResponseCode : byte
 {
-	Ok = 0
+	Ok = 0,
+	Refused = 3
 }

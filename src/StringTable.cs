@@ -9,7 +9,6 @@ public static class StringTable
 		{ 510253315, "{\"request\":\"" },
 		{ 510253333, "\"}" },
 		{ 510253420, "application/json" },
-		{ 510253429, "https://license.plusaas.com/" },
 		{ 510253578, "http://{0}:{1}" },
 		{ 510253592, "Timeout: {0} s" },
 		{ 510253602, "Proxy configured: {0}, host: {1}, port: {2}" },

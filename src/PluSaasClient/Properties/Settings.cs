@@ -13,6 +13,17 @@ namespace PluSaasClient.Properties
             }
         }
 
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://license.plusaas.com/")]
+        public string ServerUrl
+        {
+            get
+            {
+                return ((string)(this["ServerUrl"]));
+            }
+        }
+
         private static Settings defaultInstance = (Settings)global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings());
     }
 }
