@@ -14,14 +14,14 @@ public partial class BinaryBuffer : IDisposable
 	public BinaryBuffer(string base64)
 	{
 		stream = new MemoryStream();
-		byte[] array = BufferCodec.eh(Convert.FromBase64String(base64));
+		byte[] array = BufferCodec.Decrypt(Convert.FromBase64String(base64));
 		stream.Write(array, 0, array.Length);
 		stream.Seek(0L, SeekOrigin.Begin);
 	}
 
 	public BinaryBuffer(byte[] data)
 	{
-		byte[] array = BufferCodec.eh(data);
+		byte[] array = BufferCodec.Decrypt(data);
 		stream = new MemoryStream();
 		stream.Write(array, 0, array.Length);
 		stream.Seek(0L, SeekOrigin.Begin);
@@ -40,7 +40,7 @@ public partial class BinaryBuffer : IDisposable
 		}
 		try
 		{
-			BufferCodec.eh(Convert.FromBase64String(text));
+			BufferCodec.Decrypt(Convert.FromBase64String(text));
 			return true;
 		}
 		catch (Exception)
@@ -72,7 +72,7 @@ public partial class BinaryBuffer : IDisposable
 
 	public virtual byte[] ToBytes()
 	{
-		return BufferCodec.eg(stream.ToArray());
+		return BufferCodec.Encrypt(stream.ToArray());
 	}
 
 	public void SeekTo(long position)

@@ -9,7 +9,7 @@ public partial class BinaryBuffer
 
 		private static readonly byte[] iv = Encoding.ASCII.GetBytes("BufferCodecIV001");
 
-		public static byte[] eg(byte[] data)
+		public static byte[] Encrypt(byte[] data)
 		{
 			using (Aes aes = Aes.Create())
 			using (ICryptoTransform encryptor = aes.CreateEncryptor(key, iv))
@@ -18,7 +18,7 @@ public partial class BinaryBuffer
 			}
 		}
 
-		public static byte[] eh(byte[] data)
+		public static byte[] Decrypt(byte[] data)
 		{
 			using (Aes aes = Aes.Create())
 			using (ICryptoTransform decryptor = aes.CreateDecryptor(key, iv))

@@ -104,7 +104,7 @@ public sealed class LicenseClient
 
 	public int Activate(string token, string machineId)
 	{
-		Logger.cr(LogLevel.Debug, StringTable.dd(510253275), StringTable.dd(510253856), StringTable.dd(510253877), 79);
+		Logger.Log(LogLevel.Debug, StringTable.Get(510253275), StringTable.Get(510253856), StringTable.Get(510253877), 79);
 		if (!initialized)
 		{
 			return 21;
@@ -178,7 +178,7 @@ public sealed class LicenseClient
 
 	public int ValidateLocalLicense(string token)
 	{
-		Logger.cr(LogLevel.Debug, StringTable.dd(510253936), StringTable.dd(510253916), StringTable.dd(510253877), 203);
+		Logger.Log(LogLevel.Debug, StringTable.Get(510253936), StringTable.Get(510253916), StringTable.Get(510253877), 203);
 		if (!initialized)
 		{
 			return 21;
@@ -197,7 +197,7 @@ public sealed class LicenseClient
 
 	public int ActivateWithMachine(string licenseFile, string licenseCode, out string token, string machineId, string machineName)
 	{
-		Logger.cr(LogLevel.Debug, StringTable.dd(510253988), StringTable.dd(510254006), StringTable.dd(510253877), 239);
+		Logger.Log(LogLevel.Debug, StringTable.Get(510253988), StringTable.Get(510254006), StringTable.Get(510253877), 239);
 		token = string.Empty;
 		if (!initialized)
 		{
@@ -264,7 +264,7 @@ public sealed class LicenseClient
 
 	public int RenewLicense(string token, string machineId)
 	{
-		Logger.cr(LogLevel.Debug, StringTable.dd(510253956), StringTable.dd(510254056), StringTable.dd(510253877), 373);
+		Logger.Log(LogLevel.Debug, StringTable.Get(510253956), StringTable.Get(510254056), StringTable.Get(510253877), 373);
 		if (!initialized)
 		{
 			return 21;
@@ -306,7 +306,7 @@ public sealed class LicenseClient
 
 	public int ImportLicense(string licenseKey, string token)
 	{
-		Logger.cr(LogLevel.Debug, StringTable.dd(510254072), StringTable.dd(510254029), StringTable.dd(510253877), 448);
+		Logger.Log(LogLevel.Debug, StringTable.Get(510254072), StringTable.Get(510254029), StringTable.Get(510253877), 448);
 		if (!initialized)
 		{
 			return 21;
@@ -332,29 +332,29 @@ public sealed class LicenseClient
 		}
 		catch (Exception ex)
 		{
-			Logger.cr(LogLevel.Error, ex.Message, StringTable.dd(510254029), StringTable.dd(510253877), 492);
+			Logger.Log(LogLevel.Error, ex.Message, StringTable.Get(510254029), StringTable.Get(510253877), 492);
 			return 1;
 		}
 	}
 
 	public string SendRequest(RequestBuffer request, out HttpStatusCode statusCode)
 	{
-		Logger.cr(LogLevel.Debug, StringTable.dd(510254042), StringTable.dd(510253609), StringTable.dd(510253877), 505);
+		Logger.Log(LogLevel.Debug, StringTable.Get(510254042), StringTable.Get(510253609), StringTable.Get(510253877), 505);
 		statusCode = HttpStatusCode.OK;
 		try
 		{
 			try
 			{
-				Logger.cr(LogLevel.Debug, string.Format(StringTable.dd(510253602), HasServerConfigured(), GetServerHost(), GetServerPort()), StringTable.dd(510253609), StringTable.dd(510253877), 510);
+				Logger.Log(LogLevel.Debug, string.Format(StringTable.Get(510253602), HasServerConfigured(), GetServerHost(), GetServerPort()), StringTable.Get(510253609), StringTable.Get(510253877), 510);
 				ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 				string payload = Convert.ToBase64String(request.ToBytes());
-				StringContent stringContent = new StringContent(StringTable.dd(510253315) + payload + StringTable.dd(510253333), Encoding.UTF8, StringTable.dd(510253420));
+				StringContent stringContent = new StringContent(StringTable.Get(510253315) + payload + StringTable.Get(510253333), Encoding.UTF8, StringTable.Get(510253420));
 				HttpClient httpClient;
 				if (HasServerConfigured())
 				{
 					HttpClientHandler httpClientHandler = new HttpClientHandler();
 					httpClientHandler.UseProxy = true;
-					httpClientHandler.Proxy = new WebProxy(string.Format(StringTable.dd(510253578), GetServerHost(), GetServerPort()));
+					httpClientHandler.Proxy = new WebProxy(string.Format(StringTable.Get(510253578), GetServerHost(), GetServerPort()));
 					if (!string.IsNullOrEmpty(GetProxyUser()) && !string.IsNullOrEmpty(GetProxyPassword()))
 					{
 						httpClientHandler.Proxy.Credentials = new NetworkCredential(GetProxyUser(), GetProxyPassword());
@@ -367,13 +367,13 @@ public sealed class LicenseClient
 				}
 				if (GetTimeout() > 0)
 				{
-					Logger.cr(LogLevel.Debug, string.Format(StringTable.dd(510253592), GetTimeout()), StringTable.dd(510253609), StringTable.dd(510253877), 537);
+					Logger.Log(LogLevel.Debug, string.Format(StringTable.Get(510253592), GetTimeout()), StringTable.Get(510253609), StringTable.Get(510253877), 537);
 					httpClient.Timeout = TimeSpan.FromSeconds(GetTimeout());
 				}
 				HttpResponseMessage result = httpClient.PostAsync(Settings.Default.ServerUrl, stringContent).Result;
 				if (result.StatusCode != HttpStatusCode.OK)
 				{
-					Logger.cr(LogLevel.Error, string.Format(StringTable.dd(510253678), result.StatusCode), StringTable.dd(510253609), StringTable.dd(510253877), 544);
+					Logger.Log(LogLevel.Error, string.Format(StringTable.Get(510253678), result.StatusCode), StringTable.Get(510253609), StringTable.Get(510253877), 544);
 					return null;
 				}
 				string content = result.Content.ReadAsStringAsync().Result;
@@ -382,7 +382,7 @@ public sealed class LicenseClient
 			catch (AggregateException ex)
 			{
 				bool logged = false;
-				Logger.cr(LogLevel.Error, StringTable.dd(510253685) + ex.Message, StringTable.dd(510253609), StringTable.dd(510253877), 553);
+				Logger.Log(LogLevel.Error, StringTable.Get(510253685) + ex.Message, StringTable.Get(510253609), StringTable.Get(510253877), 553);
 				HttpRequestException requestException = ex.InnerException as HttpRequestException;
 				if (requestException != null)
 				{
@@ -395,57 +395,57 @@ public sealed class LicenseClient
 							statusCode = response.StatusCode;
 							if (webException.InnerException is SocketException socketException)
 							{
-								Logger.cr(LogLevel.Error, string.Format(StringTable.dd(510253647), statusCode, socketException.ErrorCode, socketException.Message), StringTable.dd(510253609), StringTable.dd(510253877), 565);
+								Logger.Log(LogLevel.Error, string.Format(StringTable.Get(510253647), statusCode, socketException.ErrorCode, socketException.Message), StringTable.Get(510253609), StringTable.Get(510253877), 565);
 								logged = true;
 							}
 							else if (webException.InnerException != null)
 							{
-								Logger.cr(LogLevel.Error, StringTable.dd(510253743) + webException.InnerException.Message, StringTable.dd(510253609), StringTable.dd(510253877), 570);
+								Logger.Log(LogLevel.Error, StringTable.Get(510253743) + webException.InnerException.Message, StringTable.Get(510253609), StringTable.Get(510253877), 570);
 								logged = true;
 							}
 						}
 						else if (webException.InnerException is SocketException socketError)
 						{
-							Logger.cr(LogLevel.Error, string.Format(StringTable.dd(510253747), socketError.ErrorCode, socketError.Message), StringTable.dd(510253609), StringTable.dd(510253877), 576);
+							Logger.Log(LogLevel.Error, string.Format(StringTable.Get(510253747), socketError.ErrorCode, socketError.Message), StringTable.Get(510253609), StringTable.Get(510253877), 576);
 							logged = true;
 						}
 						else if (webException.InnerException != null)
 						{
-							Logger.cr(LogLevel.Error, StringTable.dd(510253723) + webException.InnerException.Message, StringTable.dd(510253609), StringTable.dd(510253877), 581);
+							Logger.Log(LogLevel.Error, StringTable.Get(510253723) + webException.InnerException.Message, StringTable.Get(510253609), StringTable.Get(510253877), 581);
 							logged = true;
 						}
 					}
 					else if (requestException.InnerException != null)
 					{
-						Logger.cr(LogLevel.Error, StringTable.dd(510253803) + requestException.InnerException.Message, StringTable.dd(510253609), StringTable.dd(510253877), 587);
+						Logger.Log(LogLevel.Error, StringTable.Get(510253803) + requestException.InnerException.Message, StringTable.Get(510253609), StringTable.Get(510253877), 587);
 						logged = true;
 					}
 				}
 				else if (ex.InnerException != null)
 				{
-					Logger.cr(LogLevel.Error, StringTable.dd(510253798) + ex.InnerException.Message, StringTable.dd(510253609), StringTable.dd(510253877), 595);
+					Logger.Log(LogLevel.Error, StringTable.Get(510253798) + ex.InnerException.Message, StringTable.Get(510253609), StringTable.Get(510253877), 595);
 					logged = true;
 				}
 				if (!logged)
 				{
-					Logger.cr(LogLevel.Error, StringTable.dd(510253685) + ex.Message, StringTable.dd(510253609), StringTable.dd(510253877), 602);
+					Logger.Log(LogLevel.Error, StringTable.Get(510253685) + ex.Message, StringTable.Get(510253609), StringTable.Get(510253877), 602);
 				}
 			}
 			catch (Exception ex2)
 			{
-				Logger.cr(LogLevel.Error, StringTable.dd(510253810) + ex2.Message, StringTable.dd(510253609), StringTable.dd(510253877), 607);
+				Logger.Log(LogLevel.Error, StringTable.Get(510253810) + ex2.Message, StringTable.Get(510253609), StringTable.Get(510253877), 607);
 			}
 		}
 		finally
 		{
-			Logger.cr(LogLevel.Debug, StringTable.dd(510253773), StringTable.dd(510253609), StringTable.dd(510253877), 611);
+			Logger.Log(LogLevel.Debug, StringTable.Get(510253773), StringTable.Get(510253609), StringTable.Get(510253877), 611);
 		}
 		return null;
 	}
 
 	public int UpdateOwner(string owner, string token)
 	{
-		Logger.cr(LogLevel.Debug, StringTable.dd(510253784), StringTable.dd(510254368), StringTable.dd(510253877), 624);
+		Logger.Log(LogLevel.Debug, StringTable.Get(510253784), StringTable.Get(510254368), StringTable.Get(510253877), 624);
 		if (!initialized)
 		{
 			return 21;

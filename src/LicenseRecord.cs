@@ -104,7 +104,7 @@ public sealed class LicenseRecord
 				num2 *= 2;
 				num2 += (bitArray.Get(num++) ? 1 : 0);
 			}
-			text += StringTable.dd(510254675).Substring(num2, 1);
+			text += StringTable.Get(510254675).Substring(num2, 1);
 		}
 		SetLicenseKey(text);
 		return true;
@@ -122,7 +122,7 @@ public sealed class LicenseRecord
 		for (int i = 0; i < 8; i++)
 		{
 			num = i * 5 + 4;
-			int num2 = StringTable.dd(510254675).IndexOf(key.Substring(i, 1));
+			int num2 = StringTable.Get(510254675).IndexOf(key.Substring(i, 1));
 			if (num2 < 0)
 			{
 				return false;

@@ -42,7 +42,7 @@ public sealed class RequestBuffer : BinaryBuffer
 		{
 			ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 			string payload = Convert.ToBase64String(request.ToBytes());
-			StringContent content = new StringContent(StringTable.dd(510253315) + payload + StringTable.dd(510253333), Encoding.UTF8, StringTable.dd(510253420));
+			StringContent content = new StringContent(StringTable.Get(510253315) + payload + StringTable.Get(510253333), Encoding.UTF8, StringTable.Get(510253420));
 			HttpClient httpClient = new HttpClient();
 			HttpResponseMessage response = await httpClient.PostAsync(Settings.Default.ServerUrl, content);
 			return await response.Content.ReadAsStringAsync();

@@ -19,7 +19,7 @@ internal sealed class ResourceStrings
 	{
 		if (resourceManager == null)
 		{
-			resourceManager = new ResourceManager(StringTable.dd(510253304), typeof(ResourceStrings).Assembly);
+			resourceManager = new ResourceManager(StringTable.Get(510253304), typeof(ResourceStrings).Assembly);
 		}
 		return resourceManager;
 	}

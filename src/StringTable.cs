@@ -39,7 +39,7 @@ public static class StringTable
 		{ 510254675, "23456789ABCDEFGHIJKLMNOPQRSTUVWXYZ" }
 	};
 
-	public static string dd(int id)
+	public static string Get(int id)
 	{
 		return strings[id];
 	}

@@ -35,8 +35,8 @@ public static class LicenseServer
 			try
 			{
 				string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-				string start = StringTable.dd(510253315);
-				string payload = body.Substring(start.Length, body.Length - start.Length - StringTable.dd(510253333).Length);
+				string start = StringTable.Get(510253315);
+				string payload = body.Substring(start.Length, body.Length - start.Length - StringTable.Get(510253333).Length);
 				RequestBuffer request = new RequestBuffer(Convert.FromBase64String(payload));
 				Console.WriteLine(context.Request.HttpMethod + " " + request.GetRequestType() + ": refused");
 				byte[] reply = Encoding.UTF8.GetBytes(new ResponseBuffer(ResponseCode.Refused).ToBase64());
