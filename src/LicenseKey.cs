@@ -9,52 +9,52 @@ using System.Windows.Forms;
 
 public sealed class LicenseKey
 {
-    public ushort ProductId2()
+    public ushort GetProductId()
     {
         return this.productId;
     }
 
-    public void ProductId2(ushort value)
+    public void SetProductId(ushort value)
     {
         this.productId = value;
     }
 
-    public int SerialNumber2()
+    public int GetSerialNumber()
     {
         return this.serialNumber;
     }
 
-    public void SerialNumber2(int value)
+    public void SetSerialNumber(int value)
     {
         this.serialNumber = value;
     }
 
-    public LicenseType LicenseType2()
+    public LicenseType GetLicenseType()
     {
         return this.licenseType;
     }
 
-    public void LicenseType2(LicenseType value)
+    public void SetLicenseType(LicenseType value)
     {
         this.licenseType = value;
     }
 
-    public int UseCount2()
+    public int GetUseCount()
     {
         return this.useCount;
     }
 
-    private void UseCount2(int value)
+    private void SetUseCount(int value)
     {
         this.useCount = value;
     }
 
-    public DateTime IssueDate2()
+    public DateTime GetIssueDate()
     {
         return this.issueDate;
     }
 
-    public void IssueDate2(DateTime value)
+    public void SetIssueDate(DateTime value)
     {
         this.issueDate = value;
     }
@@ -123,8 +123,8 @@ public sealed class LicenseKey
     private byte[] CreateKeyBytes()
     {
         byte[] keyBytes = new byte[10];
-        Array.Copy(BitConverter.GetBytes((ushort)(this.ProductId2() | ((this.LicenseType2() == LicenseType.Full) ? 32768 : 0))), 0, keyBytes, 0, 2);
-        Array.Copy(BitConverter.GetBytes(this.SerialNumber2()), 0, keyBytes, 4, 4);
+        Array.Copy(BitConverter.GetBytes((ushort)(this.GetProductId() | ((this.GetLicenseType() == LicenseType.Full) ? 32768 : 0))), 0, keyBytes, 0, 2);
+        Array.Copy(BitConverter.GetBytes(this.GetSerialNumber()), 0, keyBytes, 4, 4);
         keyBytes[8] = byte.MaxValue;
         byte checksum = 0;
         for (int i = 0; i < keyBytes.Length - 1; i++)
@@ -149,15 +149,15 @@ public sealed class LicenseKey
         if (keyBytes[8] == 255)
         {
             short header = BitConverter.ToInt16(keyBytes, 0);
-            this.ProductId2((ushort)((int)header & 32767));
-            this.SerialNumber2(BitConverter.ToInt32(keyBytes, 4));
-            this.LicenseType2(((int)header & 32768) != 0 ? LicenseType.Full : LicenseType.Trial);
+            this.SetProductId((ushort)((int)header & 32767));
+            this.SetSerialNumber(BitConverter.ToInt32(keyBytes, 4));
+            this.SetLicenseType(((int)header & 32768) != 0 ? LicenseType.Full : LicenseType.Trial);
         }
         else
         {
-            this.ProductId2((ushort)keyBytes[8]);
-            this.UseCount2((int)keyBytes[0]);
-            this.LicenseType2(LicenseType.Expire);
+            this.SetProductId((ushort)keyBytes[8]);
+            this.SetUseCount((int)keyBytes[0]);
+            this.SetLicenseType(LicenseType.Expire);
         }
         return true;
     }

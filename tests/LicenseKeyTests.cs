@@ -11,9 +11,9 @@ public class LicenseKeyTests
 		string text = Licenses.FileKey(type);
 		LicenseKey key = new LicenseKey();
 		Assert.True(key.TryLoadKey(text));
-		Assert.Equal(1234, key.ProductId2());
-		Assert.Equal(98765, key.SerialNumber2());
-		Assert.Equal(type, key.LicenseType2());
+		Assert.Equal(1234, key.GetProductId());
+		Assert.Equal(98765, key.GetSerialNumber());
+		Assert.Equal(type, key.GetLicenseType());
 		Assert.Equal(text, key.Key());
 	}
 

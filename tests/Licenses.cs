@@ -6,9 +6,9 @@ public static class Licenses
 	public static string FileKey(LicenseType type)
 	{
 		LicenseKey key = new LicenseKey();
-		key.ProductId2(1234);
-		key.SerialNumber2(98765);
-		key.LicenseType2(type);
+		key.SetProductId(1234);
+		key.SetSerialNumber(98765);
+		key.SetLicenseType(type);
 		return key.BuildKey();
 	}
 
