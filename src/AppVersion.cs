@@ -1,7 +1,4 @@
-using PluSaasClient.Properties;
 using System;
-using System.Management;
-using System.Windows.Forms;
 
 public sealed class AppVersion
 {

@@ -2,7 +2,6 @@ using System;
 using System.Management;
 using System.Security.Cryptography;
 using System.Text;
-using System.Windows.Forms;
 
 public sealed class HardwareId
 {

@@ -1,6 +1,5 @@
 using PluSaasClient.Properties;
 using System;
-using System.Management;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;

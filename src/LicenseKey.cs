@@ -1,11 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Drawing.Drawing2D;
-using System.Net.Http;
-using System.Net.NetworkInformation;
-using System.Text;
-using System.Windows.Forms;
 
 public sealed class LicenseKey
 {

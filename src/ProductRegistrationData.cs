@@ -1,8 +1,3 @@
-using PluSaasClient;
-using System.Drawing.Drawing2D;
-using System.Net.Http;
-using System.Windows.Forms;
-
 public sealed class ProductRegistrationData : RegistrationData
 {
     private string productCode;

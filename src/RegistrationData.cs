@@ -1,11 +1,4 @@
 using System;
-using System.Drawing.Drawing2D;
-using System.Management;
-using System.Net.Http;
-using System.Numerics;
-using System.Security;
-using System.Security.Cryptography;
-using System.Windows.Forms;
 
 public class RegistrationData
 {
