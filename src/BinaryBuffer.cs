@@ -124,8 +124,7 @@ public partial class BinaryBuffer : IDisposable
 
 	public void WriteBool(bool value)
 	{
-		byte b = (byte)(value ? 1 : 0);
-		WriteByte(b);
+		WriteByte((byte)(value ? 1 : 0));
 	}
 
 	public void WriteByte(byte value)

@@ -375,8 +375,7 @@ public sealed class LicenseClient
 					Logger.Log(LogLevel.Error, string.Format(StringTable.Get(510253678), result.StatusCode), StringTable.Get(510253609), StringTable.Get(510253877), 544);
 					return null;
 				}
-				string content = result.Content.ReadAsStringAsync().Result;
-				return content;
+				return result.Content.ReadAsStringAsync().Result;
 			}
 			catch (AggregateException ex)
 			{

@@ -68,8 +68,8 @@ public sealed class LicenseHolder
 
 	public void Reset()
 	{
-		SetLicenseFile((LicenseKey)null);
-		SetLicenseRecord((LicenseRecord)null);
+		SetLicenseFile(null);
+		SetLicenseRecord(null);
 		SetOwner(string.Empty);
 		SetNote(string.Empty);
 		SetActive(false);
